@@ -39,13 +39,24 @@ public class Dialog : MonoBehaviour
     {
         get;
         set;
-    }
+    } = new List<List<string>>
+    {
+        new List<string> { "The sun is fading, and our land grows colder every day.", "Terra" },
+        new List<string> { "The sun orb is mine now. Come and take it, if you dare.", "Dragon" },
+        new List<string> { "My bow shoots with three powers: Solis, Luna and Terra.", "Terra" },
+        new List<string> { "Triangles will not save you, little one!", "Dragon" },
+    };
 
     static List<List<string>> endSentences
     {
         get;
         set;
-    }
+    } = new List<List<string>>
+    {
+        new List<string> { "No... beaten by a triangle...", "Dragon" },
+        new List<string> { "The sun orb is free. Shine on our land again!", "Terra" },
+        new List<string> { "Then take it back, archer. You have earned it.", "Dragon" },
+    };
 
     private int tempOrb;
 
@@ -138,7 +149,7 @@ public class Dialog : MonoBehaviour
     /// This is where the continue button leads to, aka func goes to next sentence if there is one in the list. If not, and it is the end of the 
     /// part, then it goes to the next part which is either the game or the ending scene (if GlobalScript is identifying the sceneIndex as 0).
     /// </summary>
-    void  NextSentence()
+    public void  NextSentence()
     {
         // index is never reset, because each Dialog instance plays only one part.
         if (index < dialogList[dialogueIndex].Count - 1)

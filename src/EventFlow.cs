@@ -52,7 +52,11 @@ public class EventFlow : MonoBehaviour
     {
         get;
         set;
-    }
+    } = new List<string>
+    {
+        "Welcome, archer! The dragons have taken the sun.",
+        "Click to go on once a line is written.",
+    };
     
     /// <summary>
     /// Player shoots Phase (For the tutorial part).
@@ -61,7 +65,11 @@ public class EventFlow : MonoBehaviour
     {
         get;
         set;
-    }
+    } = new List<string>
+    {
+        "This creature holds your bow. Drag it with the mouse.",
+        "The left and right arrow keys turn it.",
+    };
     
     /// <summary>
     /// Player need to press the start button phase
@@ -70,7 +78,10 @@ public class EventFlow : MonoBehaviour
     {
         get;
         set;
-    }
+    } = new List<string>
+    {
+        "Aim at the dragon, then press play to shoot.",
+    };
 
     /// <summary>
     /// Explains what the power types are.
@@ -79,7 +90,11 @@ public class EventFlow : MonoBehaviour
     {
         get;
         set;
-    }
+    } = new List<string>
+    {
+        "A hit! Your arrows carry three powers.",
+        "Solis is the sine, Luna the cosine and Terra the tangent.",
+    };
     
     /// <summary>
     /// How to type them correctly.
@@ -88,7 +103,10 @@ public class EventFlow : MonoBehaviour
     {
         get;
         set;
-    }
+    } = new List<string>
+    {
+        "Type the power's name just as it is written: Solis, Luna or Terra.",
+    };
     
     /// <summary>
     /// The height and length triangle explanation. Also tells not to cheat by changing angle after damage is calculated 
@@ -98,7 +116,11 @@ public class EventFlow : MonoBehaviour
     {
         get;
         set;
-    }
+    } = new List<string>
+    {
+        "Type a triangle's length and height too: the power's ratio of them is the damage.",
+        "Turning the bow after that won't change it. Now hurt the dragon!",
+    };
     
     /// <summary>
     /// First real fight dialog.
@@ -107,7 +129,10 @@ public class EventFlow : MonoBehaviour
     {
         get;
         set;
-    }
+    } = new List<string>
+    {
+        "You made it angry! It has 10 health now.",
+    };
     
     /// <summary>
     /// Shows the damage by scroll dialog
@@ -116,7 +141,10 @@ public class EventFlow : MonoBehaviour
     {
         get;
         set;
-    }
+    } = new List<string>
+    {
+        "The scroll shows how the powers work. Beat the dragon in one shot!",
+    };
     
     /// <summary>
     /// More enemies phase
@@ -125,7 +153,10 @@ public class EventFlow : MonoBehaviour
     {
         get;
         set;
-    }
+    } = new List<string>
+    {
+        "Well done! But more dragons are coming.",
+    };
     
     /// <summary>
     /// Another enemy is about to come phase
@@ -134,7 +165,10 @@ public class EventFlow : MonoBehaviour
     {
         get;
         set;
-    }
+    } = new List<string>
+    {
+        "A new dragon on the left! Beat it within two shots.",
+    };
     
     /// <summary>
     /// Explains gun can not be rotated by buttons, but instead with the creature itself, phase.
@@ -143,7 +177,10 @@ public class EventFlow : MonoBehaviour
     {
         get;
         set;
-    }
+    } = new List<string>
+    {
+        "Stuck? Turn the creature with the arrow keys, or drag it, until the bow points at the dragon.",
+    };
     
     /// <summary>
     /// Explains that angle still works when enemy is on the "opposite" side of the world (ie left instead of above
@@ -153,7 +190,10 @@ public class EventFlow : MonoBehaviour
     {
         get;
         set;
-    }
+    } = new List<string>
+    {
+        "The powers work on the left just as well: only the triangle's sides count.",
+    };
     
     /// <summary>
     /// Reveal of the real boundaries phase.
@@ -162,7 +202,11 @@ public class EventFlow : MonoBehaviour
     {
         get;
         set;
-    }
+    } = new List<string>
+    {
+        "Now the real walls show: the space is small and the bow won't turn.",
+        "Move the creature itself. Heights over 10 don't fit.",
+    };
     
     /// <summary>
     /// Last Enemy dialoge phase.
@@ -171,7 +215,10 @@ public class EventFlow : MonoBehaviour
     {
         get;
         set;
-    }
+    } = new List<string>
+    {
+        "The dragon boss is coming, with 2 health.",
+    };
     
     /// <summary>
     /// Checking for the dragon boss phase
@@ -180,7 +227,10 @@ public class EventFlow : MonoBehaviour
     {
         get;
         set;
-    }
+    } = new List<string>
+    {
+        "Here it is! Only Solis can hurt it.",
+    };
     
     /// <summary>
     /// Win message after defeating the dragons phase.
@@ -189,7 +239,10 @@ public class EventFlow : MonoBehaviour
     {
         get;
         set;
-    }
+    } = new List<string>
+    {
+        "You won! The sun is free again.",
+    };
     
     public EventFlow()
     {
