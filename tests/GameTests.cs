@@ -180,7 +180,7 @@ public class GameTests
     public void TutorialAndFightsPlayThroughToTheEnding()
     {
         FirstTwoHits();
-        Assert.True(GameObject.Find("secondWarning").GetComponent<AudioSource>().isPlaying);
+        Assert.True(Find("secondWarning").GetComponent<AudioSource>().isPlaying);
         Shoot("1", "10", "Terra");
         Talk();
         Play("wait 11");
@@ -195,7 +195,7 @@ public class GameTests
         Shoot("1", "10", "Terra");
         Talk();
         Assert.Equal(2, Enemy.health);
-        Assert.True(GameObject.Find("thirdWarning").GetComponent<AudioSource>().isPlaying);
+        Assert.True(Find("thirdWarning").GetComponent<AudioSource>().isPlaying);
         Shoot("1", "10", "Solis");
         Play("press playButton", "wait 2");
         Talk();
