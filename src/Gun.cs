@@ -31,16 +31,18 @@ public class Gun : MonoBehaviour
     public GameObject scroll;   //For the scroll mechanic and UI
     public EventFlow eventFlow;
     private Vector3 lastPos;
+    private IEnumerator shooting;   //The running shot, so that its end can stop it
 
     void Start()
     {
         distanceFromCamera = Vector3.Distance(selectedObject.transform.position, camera.transform.position);       //Drag mechanic for the gun-object.
+        targetRotation = gameObject.transform.rotation;
     }
 
     void Update()
     {
         //Dragging mechanic
-        if (Input.GetMouseButton(0) && Physics2D.OverlapPoint((Vector2)camera.ScreenToWorldPoint(Input.mousePosition)) ==  true){
+        if (Input.GetMouseButton(0) && Physics2D.OverlapPoint((Vector2)camera.ScreenToWorldPoint(Input.mousePosition)) == selectedObject.GetComponent<Collider2D>()){
             test = 0;
         }
 
@@ -78,7 +80,8 @@ public class Gun : MonoBehaviour
         playButton.gameObject.SetActive(false); //removes button from screen
         targetPosition = location.transform.position;   //targets the dragon to go to
         Debug.Log(targetPosition);
-        StartCoroutine(shootArrow());   //Starts shooting the arrow
+        shooting = shootArrow();
+        StartCoroutine(shooting);   //Starts shooting the arrow
     }
 
     /// <summary>
@@ -105,10 +108,8 @@ public class Gun : MonoBehaviour
         // shootFlag = 0, set on impact, is what actually ends this loop.
         while (arrow.transform.position != targetPosition && shootFlag != 0)
         {
-            // Each step uses Time.deltaTime, but the coroutine resumes only about every 0.02 s, so
-            // the arrow moves slower than speed while frames are shorter than that.
             arrow.transform.position = Vector3.MoveTowards(arrow.transform.position, targetPosition, speed * Time.deltaTime);
-            yield return new WaitForSeconds(0.02f);
+            yield return null;
         }
 
     }
@@ -141,8 +142,8 @@ public class Gun : MonoBehaviour
             eventFlow.rotateCheck = 0;
         }
 
-        // The rotation is applied every frame. targetRotation starts as the default struct until a
-        // key or the assist sets it.
+        // The rotation is applied every frame. targetRotation starts as the gun's rotation at Start
+        // until a key or the assist sets it.
         gameObject.transform.rotation = targetRotation;
     }
 
@@ -155,7 +156,7 @@ public class Gun : MonoBehaviour
         if (collider.name == "boundary" || collider ==  enemy.GetComponent<Collider2D>())
         {
             shootFlag = 0;
-            StopCoroutine(shootArrow());
+            StopCoroutine(shooting);
             arrow.transform.position = originalPosition;    //arrow moves back to origin point
             rigidBody.constraints = RigidbodyConstraints2D.None;    //releases constraints
             // Assigning the constraints replaces the earlier value, so the result is rotation
