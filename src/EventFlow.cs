@@ -508,8 +508,7 @@ public class EventFlow : MonoBehaviour
         }
         
 
-        // hitCount carries into later fights, but it is reset to 0 whenever it reaches 2, so a
-        // later fight can start at 0 or 1.
+        // hitCount is reset to 0 at the start of each two-shot fight and whenever it reaches 2.
         int hitCount = 0;
         tempHealth = enemyScript.health;
         playButton.SetActive(true);
@@ -571,6 +570,7 @@ public class EventFlow : MonoBehaviour
             yield return null;
         }
 
+        hitCount = 0;
         tempHealth = enemyScript.health;
         playButton.SetActive(true);
         TerraHead.SetActive(false);
@@ -622,6 +622,7 @@ public class EventFlow : MonoBehaviour
             yield return null;
         }
 
+        hitCount = 0;
         tempHealth = enemyScript.health;
         playButton.SetActive(true);
         TerraHead.SetActive(false);
