@@ -105,7 +105,7 @@ public class Gun : MonoBehaviour
     /// </summary>
     public IEnumerator shootArrow()
     {
-        // shootFlag = 0, set on impact, is what actually ends this loop.
+        // On impact the shot is stopped and shootFlag set to 0, which also ends this loop.
         while (arrow.transform.position != targetPosition && shootFlag != 0)
         {
             arrow.transform.position = Vector3.MoveTowards(arrow.transform.position, targetPosition, speed * Time.deltaTime);
