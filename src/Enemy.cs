@@ -41,8 +41,8 @@ public class Enemy : MonoBehaviour
 
         // If parsing fails, the value becomes 0, and that routes into the zero-damage branch
         // below.
-        float.TryParse(templen.ToString(), out Length);
-        float.TryParse(temphei.ToString(), out Height);
+        float.TryParse(templen, out Length);
+        float.TryParse(temphei, out Height);
 
         // Atan keeps the angle within (-90°, 90°). For example, length 3 and height 4 give about
         // 53.13°, so Solis gives 0.8, Luna 0.6 and Terra 1.33.

@@ -42,7 +42,7 @@ public class Gun : MonoBehaviour
     void Update()
     {
         //Dragging mechanic
-        if (Input.GetMouseButton(0) && Physics2D.OverlapPoint((Vector2)camera.ScreenToWorldPoint(Input.mousePosition)) == selectedObject.GetComponent<Collider2D>()){
+        if (Input.GetMouseButton(0) && Physics2D.OverlapPoint(camera.ScreenToWorldPoint(Input.mousePosition)) == selectedObject.GetComponent<Collider2D>()){
             test = 0;
         }
 
