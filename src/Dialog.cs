@@ -68,13 +68,11 @@ public class Dialog : MonoBehaviour
         dialogueIndex = GlobalScript.globalVariables.startScene;
 
         // Add more lists here when adding more parts!
-        List<List<List<string>>> localList = new List<List<List<string>>>();
+        dialogList = new List<List<List<string>>>();
         // The order of the parts must match startScene values: index 0 is the intro and index 1 is
         // the ending.
-        localList.Add(introSentences);
-        localList.Add(endSentences);
-
-        dialogList = localList;
+        dialogList.Add(introSentences);
+        dialogList.Add(endSentences);
     }
 
     void Start()

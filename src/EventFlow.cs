@@ -247,26 +247,25 @@ public class EventFlow : MonoBehaviour
     public EventFlow()
     {
         // Add new lists as more phases in game that have new words! Makes this a little cleaner.
-        List<List<string>> localList = new List<List<string>>();
+        dialogList = new List<List<string>>();
         // The order here is the phase order in fullFlow. Inserting a list means adding a matching
         // Type call at the same point in fullFlow.
-        localList.Add(introSentences);
-        localList.Add(gunPoint);
-        localList.Add(playPoint);
-        localList.Add(powerTypes);
-        localList.Add(powerTyping);
-        localList.Add(lengthHeight);
-        localList.Add(angryEnemy);
-        localList.Add(scrollPoint);
-        localList.Add(moreEnemies);
-        localList.Add(newEnemy);
-        localList.Add(rotationP);
-        localList.Add(deadRotate);
-        localList.Add(smallSpace);
-        localList.Add(lastEnemy);
-        localList.Add(enemyComing);
-        localList.Add(winMessage);
-        dialogList = localList;
+        dialogList.Add(introSentences);
+        dialogList.Add(gunPoint);
+        dialogList.Add(playPoint);
+        dialogList.Add(powerTypes);
+        dialogList.Add(powerTyping);
+        dialogList.Add(lengthHeight);
+        dialogList.Add(angryEnemy);
+        dialogList.Add(scrollPoint);
+        dialogList.Add(moreEnemies);
+        dialogList.Add(newEnemy);
+        dialogList.Add(rotationP);
+        dialogList.Add(deadRotate);
+        dialogList.Add(smallSpace);
+        dialogList.Add(lastEnemy);
+        dialogList.Add(enemyComing);
+        dialogList.Add(winMessage);
     }
 
     void Update()
