@@ -26,7 +26,7 @@ public class Gun : MonoBehaviour
     public GameObject location;
     public Button playButton; //To be disabled when user is pushing
     public Vector3 originalPosition;
-    private int test = 1;
+    private int dragReleased = 1;
     public GameObject boundary; //three walls right next to edges of the screen that will finish the shooting. Makes sure the arrow isn't acting funny or moving further off screen.
     public GameObject scroll;   //For the scroll mechanic and UI
     public EventFlow eventFlow;
@@ -43,10 +43,10 @@ public class Gun : MonoBehaviour
     {
         //Dragging mechanic
         if (Input.GetMouseButton(0) && Physics2D.OverlapPoint(camera.ScreenToWorldPoint(Input.mousePosition)) == selectedObject.GetComponent<Collider2D>()){
-            test = 0;
+            dragReleased = 0;
         }
 
-        if (test == 0)
+        if (dragReleased == 0)
         {
             Vector3 newPosition = Input.mousePosition;
             newPosition.z = distanceFromCamera;
@@ -58,7 +58,7 @@ public class Gun : MonoBehaviour
 
         if (Input.GetMouseButtonUp(0))
         {
-            test = 1;
+            dragReleased = 1;
             // Releasing the mouse ends the drag and stops the drift at once.
             rigidBody.velocity = Vector3.zero;
         }
